@@ -1,0 +1,12 @@
+using System;
+using UnityEngine;
+
+public class GAHyperBidIntegration : MonoBehaviour
+{
+    /// <summary>
+    /// Empty body: the callback is never called.
+    /// </summary>
+    public static void ListenForImpressions(Action<string> callback)
+    {
+    }
+}
