@@ -18,11 +18,11 @@ public class BlobManager : MonoBehaviour
     public GameObject CreateBlob(Vector3 pos)
     {
         var go = Instantiate(CMS.GetConfig<ConfigPrefabsHolder>().blob, pos, Quaternion.identity);
-        // Once the queue reaches MAX_BLOB_COUNT the oldest entry is dropped from the queue, but
-        // the dequeued object is not destroyed.
+        // Once the queue reaches MAX_BLOB_COUNT the oldest blob is dropped from the queue and
+        // destroyed.
         blobQueue.Enqueue(go);
         if (blobQueue.Count >= MAX_BLOB_COUNT)
-            blobQueue.Dequeue();
+            Destroy(blobQueue.Dequeue());
         
         return go;
     }

@@ -53,8 +53,7 @@ public class Carrot : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler,
 
     private void HandleClick(bool realClick)
     {
-        // Plants leave Created as soon as Init runs, so this branch is reached only before Init.
-        if (State == PlantState.Created)
+        if (State == PlantState.Growing)
         {
             // One click adds a second's worth of growth ticks, scaled by the accelerator stat.
             _growth.ApplyGrow(G.Stats.ClickAccelerator * G.Ticker.ticksInSecond);

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class BasicMenu : MonoBehaviour, IService
+{
+    public void Init()
+    {
+    }
+}
