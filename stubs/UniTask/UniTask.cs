@@ -17,7 +17,22 @@ namespace Cysharp.Threading.Tasks
 
         public UniTask(Task task) { this.task = task; }
 
-        public TaskAwaiter GetAwaiter() => (task ?? Task.CompletedTask).GetAwaiter();
+        public Awaiter GetAwaiter() => new Awaiter(task ?? Task.CompletedTask);
+
+        /// <summary>
+        /// Like UniTask, the continuation does not go through a SynchronizationContext: it runs at
+        /// once where the wait completes, on the engine loop.
+        /// </summary>
+        public readonly struct Awaiter : ICriticalNotifyCompletion
+        {
+            readonly Task _task;
+            public Awaiter(Task task) { _task = task; }
+            public bool IsCompleted => _task.IsCompleted;
+            public void GetResult() => _task.GetAwaiter().GetResult();
+            public void OnCompleted(Action continuation) =>
+                _task.ContinueWith(_ => continuation(), CancellationToken.None, TaskContinuationOptions.ExecuteSynchronously, TaskScheduler.Default);
+            public void UnsafeOnCompleted(Action continuation) => OnCompleted(continuation);
+        }
 
         public static UniTask Delay(int millisecondsDelay, CancellationToken cancellationToken = default) =>
             UniTaskLoop.Add(Time.time + millisecondsDelay / 1000f, cancellationToken);
@@ -40,20 +55,10 @@ namespace Cysharp.Threading.Tasks
 
     public static class UniTaskExtensions
     {
-        /// <summary>Runs the task to its end, logging a fault (not a cancellation).</summary>
-        public static async void Forget(this UniTask task)
+        /// <summary>Lets the task run to its end, logging a fault (not a cancellation).</summary>
+        public static void Forget(this UniTask task)
         {
-            try
-            {
-                await task;
-            }
-            catch (OperationCanceledException)
-            {
-            }
-            catch (Exception e)
-            {
-                Debug.LogException(e);
-            }
+            task.task?.ContinueWith(t => Debug.LogException(t.Exception.InnerException), TaskContinuationOptions.OnlyOnFaulted | TaskContinuationOptions.ExecuteSynchronously);
         }
 
         public static void Forget(this UniTaskVoid task) => new UniTask(task.task).Forget();

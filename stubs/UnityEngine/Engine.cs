@@ -54,7 +54,6 @@ namespace UnityEngine
                 TweenLoop.Clear();
                 PlayerPrefs._data = null;
                 Time.time = Time.deltaTime = 0;
-                _frame = 0;
                 _watch.Restart();
                 var methods = game.GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                     .Select(m => (m, a: m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>())).Where(x => x.a != null)
