@@ -49,6 +49,18 @@ public abstract class GameTest : IDisposable
 
     protected static Carrot Spawn(int x, int y = 0) => G.Main.Garden.Spawner.TrySpawn(new Vector2Int(x, y));
 
+    /// <summary>
+    /// A carrot on the cell, grown at once.
+    /// </summary>
+    protected static Carrot ReadyCarrot(int x)
+    {
+        OnlyCarrots();
+        G.Stats.ChanceToInstaGrow = 1;
+        var plant = Spawn(x);
+        Run("wait 0.6");
+        return plant;
+    }
+
     protected static string SpriteOf(Carrot plant) => plant.Visual.Visual.sprite.name;
 
     protected static GameObject Ball(string plant = nameof(PlantCarrot)) =>

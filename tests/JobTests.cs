@@ -80,11 +80,8 @@ public class JobTests : GameTest
     [Fact]
     public void Harvest_ReadyPlantDiesGivesBallsAndReplants()
     {
-        OnlyCarrots();
-        G.Stats.ChanceToInstaGrow = 1;
         G.Stats.ChanceToInstantReplant = 1;
-        var plant = Spawn(0);
-        Run("wait 0.6");
+        var plant = ReadyCarrot(0);
         Run("click breakableObject(Clone)");
         Run("click breakableObject(Clone)");
         Assert.Equal(PlantState.Ready, plant.State);
@@ -102,11 +99,8 @@ public class JobTests : GameTest
     [Fact]
     public void Autoclick_HoveringAReadyPlantClicksItEachTick()
     {
-        OnlyCarrots();
-        G.Stats.ChanceToInstaGrow = 1;
+        var plant = ReadyCarrot(0);
         G.Stats.AutoClicksPerSecond = 10;
-        var plant = Spawn(0);
-        Run("wait 0.6");
         Run("enter breakableObject(Clone)");
         Run("wait 0.5");
         Assert.Equal(PlantState.Dying, plant.State);
@@ -235,10 +229,7 @@ public class JobTests : GameTest
     [Fact]
     public void Analytics_FunnelIdeaAndEndEventsReachTheSdk()
     {
-        G.Stats.ChanceToInstaGrow = 1;
-        OnlyCarrots();
-        Spawn(0);
-        Run("wait 0.6");
+        ReadyCarrot(0);
         G.Stats.ClickDamage = 3;
         Run("click breakableObject(Clone)");
         Run("wait 0.6");

@@ -8,7 +8,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Linear, OutQuad, InBack, OutBack, InOutBack, OutElastic }
+    public enum Ease { OutQuad, InBack, OutBack, InOutBack, OutElastic }
 
     public class Tween
     {
@@ -80,8 +80,6 @@ namespace DG.Tweening
             float s = overshoot;
             switch (ease)
             {
-                case Ease.Linear:
-                    return u;
                 case Ease.InBack:
                     return u * u * ((s + 1) * u - s);
                 case Ease.OutBack:

@@ -34,7 +34,6 @@ namespace UnityEngine
 
         public float GetFloat(string name) => _floats.TryGetValue(name, out var f) ? f : 0;
         public void SetFloat(string name, float value) => _floats[name] = value;
-        public Color GetColor(string name) => _colors.TryGetValue(name, out var c) ? c : default;
         public void SetColor(string name, Color value) => _colors[name] = value;
     }
 
@@ -83,7 +82,6 @@ namespace UnityEngine
         public bool loop, isPlaying;
         public float volume = 1, pitch = 1;
         public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
         public void PlayOneShot(AudioClip oneShot) => lastOneShot = oneShot;
     }
 
