@@ -12,8 +12,7 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new() { texture = texture };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new();
     }
 
     /// <summary>
@@ -73,16 +72,15 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Keeps the clip and settings it is given; PlayOneShot remembers the last clip.
+    /// Keeps the clip and settings it is given; nothing is heard.
     /// </summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public AudioClip lastOneShot;
         public bool loop, isPlaying;
         public float volume = 1, pitch = 1;
         public void Play() => isPlaying = true;
-        public void PlayOneShot(AudioClip oneShot) => lastOneShot = oneShot;
+        public void PlayOneShot(AudioClip oneShot) { }
     }
 
     public class Camera : Behaviour
@@ -178,7 +176,7 @@ namespace UnityEngine.Rendering.Universal
 {
     public class Light2D : Behaviour
     {
-        public enum LightType { Parametric, Freeform, Sprite, Point, Global }
+        public enum LightType { Global }
         public LightType lightType = LightType.Global;
         public float intensity = 1;
         public Color color = Color.white;

@@ -120,7 +120,7 @@ namespace UnityEngine
         public static float Clamp(float v, float min, float max) => Math.Clamp(v, min, max);
         public static int RoundToInt(float f) => (int)MathF.Round(f, MidpointRounding.ToEven);
         public static int FloorToInt(float f) => (int)MathF.Floor(f);
-        public static float Repeat(float t, float length) => Clamp(t - MathF.Floor(t / length) * length, 0, length);
+        static float Repeat(float t, float length) => Clamp(t - MathF.Floor(t / length) * length, 0, length);
         public static float PingPong(float t, float length)
         {
             t = Repeat(t, length * 2);

@@ -156,8 +156,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -168,7 +166,6 @@ namespace UnityEngine
         }
 
         public Transform transform => (Transform)_components[0];
-        public GameObject gameObject => this;
         public bool activeSelf => _activeSelf;
         public bool activeInHierarchy => _activeSelf && (transform._parent == null || transform._parent.gameObject.activeInHierarchy);
 
@@ -220,7 +217,6 @@ namespace UnityEngine
         internal GameObject _gameObject;
         public GameObject gameObject => _gameObject;
         public Transform transform => _gameObject.transform;
-        public string tag => _gameObject.tag;
         public override string name { get => _gameObject.name; set => _gameObject.name = value; }
 
         public T GetComponent<T>() => _gameObject.GetComponent<T>();
@@ -239,7 +235,7 @@ namespace UnityEngine
         internal bool _awoken, _onEnabled, _started;
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform _parent;
         internal readonly List<Transform> _children = new();
@@ -248,7 +244,6 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
 
         internal IEnumerable<Transform> Walk() => new[] { this }.Concat(_children.SelectMany(c => c.Walk()));
-        IEnumerator IEnumerable.GetEnumerator() => _children.GetEnumerator();
 
         public Transform parent
         {
