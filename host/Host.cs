@@ -118,7 +118,7 @@ public static class Host
 
     static string N(float f, int digits) => f.ToString("F" + digits, CultureInfo.InvariantCulture);
 
-    // What the screen shows of an object: its text, sprite, value; null when it shows nothing.
+    // What the screen shows of an object: its text, sprite, value, music; null when it shows nothing.
     static string Describe(GameObject go)
     {
         var scale = go.transform.localScale.x == 1 ? "" : " scale " + N(go.transform.localScale.x, 2);
@@ -128,6 +128,8 @@ public static class Host
         if (go.GetComponent<Slider>() is Slider slider) return "value " + N(slider.value, 2);
         if (go.GetComponent<Camera>() is Camera cam) return "size " + N(cam.orthographicSize, 2);
         if (go.GetComponent<Light2D>() is Light2D light) return "light " + N(light.intensity, 2);
+        if (go.GetComponent<AudioManager>() != null && go.GetComponentsInChildren<AudioSource>() is { Length: 2 } audio)
+            return $"music {audio[0].clip?.name} {N(audio[0].volume, 2)}, sound {N(audio[1].volume, 2)}";
         if (go.GetComponent<Collider2D>() != null || go.GetComponent<IPointerClickHandler>() != null
             || go.GetComponent<IPointerEnterHandler>() != null || go.GetComponent<IPointerExitHandler>() != null)
             return scale;

@@ -16,9 +16,9 @@ public class JobTests : GameTest
         Assert.Contains("Creating new game", Logs);
         Assert.Equal(RealGameState.inGarden, G.GameState.RealGameState);
         Assert.Same(CMS.GetConfig<ConfigCursorSprites>().justPoint, Cursor.texture);
-        Assert.Same(R.Audio.MainGarden, G.AudioManager.GetComponent<AudioSource>().clip);
         Run("wait 1");
         Assert.Contains("EnglishLabel (-2.0, 0.0) English", Show());
+        Assert.Contains("AudioManager (0.0, 0.0) music MainGarden 0.50, sound 0.50", Show());
     }
 
     [Fact]
@@ -200,21 +200,20 @@ public class JobTests : GameTest
     [Fact]
     public void Areas_ButtonsPanTheCameraAndChangeTheMusic()
     {
-        var music = G.AudioManager.GetComponent<AudioSource>();
         Run("click ToUpgrades");
         Run("wait 1");
         Assert.Contains("MainCamera (17.1, 0.0)", Show());
-        Assert.Same(R.Audio.MusicUpgrade, music.clip);
+        Assert.Contains("music MusicUpgrade", Show());
 
         Run("click ToCave");
         Run("wait 1");
         Assert.Contains("MainCamera (-16.2, -8.1)", Show());
-        Assert.Same(R.Audio.MusicCaveStart, music.clip);
+        Assert.Contains("music MusicCaveStart", Show());
 
         Run("click ToPlinko");
         Run("wait 1");
         Assert.Contains("MainCamera (-16.2, 0.0)", Show());
-        Assert.Same(R.Audio.MusicCaveStart, music.clip);
+        Assert.Contains("music MusicCaveStart", Show());
     }
 
     [Fact]
@@ -223,7 +222,7 @@ public class JobTests : GameTest
         Run("slide SoundSlider 0.2");
         Run("slide MusicSlider 0.7");
         Assert.Equal((0.2f, 0.7f), (G.AudioManager.soundVolume, G.AudioManager.musicVolume));
-        Assert.Equal(0.7f, G.AudioManager.GetComponent<AudioSource>().volume);
+        Assert.Contains("music MainGarden 0.70, sound 0.20", Show());
     }
 
     [Fact]
