@@ -31,7 +31,7 @@ public class BunnyAnim : MonoBehaviour
 
             targetMaterial.SetFloat("_FishEyeUvAmount", val);
 
-            await UniTask.Yield(PlayerLoopTiming.Update, token);
+            await UniTask.Yield(PlayerLoopTiming.Update);
         }
 
         // Resets the distortion so the material is not left part-warped after cancellation.

@@ -23,6 +23,7 @@ public class BunnyBar : MonoBehaviour
 
     private int _startJuiceCost = 160;
     private float _incremental = 2.5f;
+    private bool _inPrestige;
 
     private void Start()
     {
@@ -112,6 +113,9 @@ public class BunnyBar : MonoBehaviour
 
     public async void DoGoPrestige()
     {
+        // One prestige per scene: clicks during the delay and zoom pay no more meat.
+        if (_inPrestige) return;
+        _inPrestige = true;
         G.GAO.PushFunnelEvent("FirstGoToMeta");
 
         G.GameState.AddResource(ResourceType.Meat, GetMeatCountPerPrestige(G.GameState.resState.hungryStage));

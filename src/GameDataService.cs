@@ -9,13 +9,14 @@ public class GameDataService : MonoBehaviour, IService
 {
     private const string SAVE_KEY = "game_save";
     private const string META_KEY = "save_meta";
+    private const string BROKEN_SAVE_KEY = "game_save_broken";
     private const int CURRENT_SAVE_VERSION = 1;
 
     [Serializable]
     private class SaveMetadata
     {
         public int version = 1;
-        public DateTime lastSaveTime;
+        public long lastSaveTime;
         public int totalSaveCount;
         public int playTimeSeconds;
     }
@@ -28,7 +29,7 @@ public class GameDataService : MonoBehaviour, IService
     private bool _hasValidSave;
 
     public bool HasValidSave => _hasValidSave;
-    public DateTime LastSaveTime => _metadata.lastSaveTime;
+    public DateTime LastSaveTime => new DateTime(_metadata.lastSaveTime);
     public int PlayTimeSeconds => _metadata.playTimeSeconds;
 
     /// <summary>
@@ -60,15 +61,17 @@ public class GameDataService : MonoBehaviour, IService
                     return;
                 }
 
-                // Any exception while parsing or applying falls back to a new game, which
-                // overwrites the broken save.
+                // Any exception while parsing or applying is logged and falls back to a new game;
+                // the broken save is kept under BROKEN_SAVE_KEY before the new game overwrites it.
                 var saveData = JsonUtility.FromJson<GameSaveData>(json);
                 ApplySaveData(saveData);
-                Debug.Log($"Game loaded. Save time: {_metadata.lastSaveTime}");
+                Debug.Log($"Game loaded. Save time: {LastSaveTime}");
                 OnSaveLoaded?.Invoke();
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                Debug.LogException(e);
+                PlayerPrefs.SetString(BROKEN_SAVE_KEY, PlayerPrefs.GetString(SAVE_KEY));
                 CreateNewGame();
             }
         }
@@ -107,7 +110,7 @@ public class GameDataService : MonoBehaviour, IService
         PlayerPrefs.SetString(SAVE_KEY, json);
         PlayerPrefs.Save();
         
-        _metadata.lastSaveTime = saveData.saveTime;
+        _metadata.lastSaveTime = saveData.saveTime.Ticks;
         _metadata.totalSaveCount++;
         // Holds the time since this launch only, not the total across sessions.
         _metadata.playTimeSeconds = Mathf.RoundToInt(Time.realtimeSinceStartup);

@@ -40,6 +40,6 @@ public class GenericButton : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
 
     public void OnDestroy()
     {
-        DOTween.Kill(gameObject);
+        DOTween.Kill(GetComponent<RectTransform>().GetChild(0));
     }
 }

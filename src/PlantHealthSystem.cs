@@ -37,8 +37,7 @@ public class PlantHealthSystem
         // The fraction can be negative on overkill.
         _plant.Visual.MakeHitEffect(CurrentHP / MaxHP);
 
-        // Each hit below zero starts Die again, so extra clicks during the animation can repeat
-        // the reward.
+        // Die sets Dying at once, and only Ready plants are damaged, so Die runs once.
         if (CurrentHP <= 0)
             Die().Forget();
     }

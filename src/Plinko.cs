@@ -35,6 +35,15 @@ public class Plinko : MonoBehaviour
     }
 
     /// <summary>
+    /// Subscribes both ticker handlers again when the board is enabled after OnDisable.
+    /// </summary>
+    private void OnEnable()
+    {
+        Inventory.OnEnable();
+        Player.OnEnable();
+    }
+
+    /// <summary>
     /// Unsubscribes both ticker handlers so no spawn or drop loop starts while the board is
     /// disabled.
     /// </summary>

@@ -89,6 +89,15 @@ public class PlinkoInventory
         }
     }
 
+    /// <summary>
+    /// Removes the handler first, so the first enable after the constructor subscribes only once.
+    /// </summary>
+    public void OnEnable()
+    {
+        G.Ticker.OneSecTicker -= OnSecAction;
+        G.Ticker.OneSecTicker += OnSecAction;
+    }
+
     public void OnDestroy()
     {
         G.Ticker.OneSecTicker -= OnSecAction;

@@ -65,6 +65,12 @@ public class PlinkoPlayer
 
     
 
+    public void OnEnable()
+    {
+        G.Ticker.OneSecTicker -= OnSecondAction;
+        G.Ticker.OneSecTicker += OnSecondAction;
+    }
+
     public void OnDestroy()
     {
         G.Ticker.OneSecTicker -= OnSecondAction;

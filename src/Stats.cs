@@ -65,7 +65,7 @@ public class Stats : MonoBehaviour, IService
     public void ResetAllData()
     {
         G.GameState.ResetAllDataForNewSaveFile();
-        DeltaReset();
+        SetDefaults();
     }
 
     public void ResetForRun()

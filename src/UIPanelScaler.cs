@@ -39,11 +39,13 @@ public class UIPanelScaler : MonoBehaviour
         await try1.AsyncWaitForCompletion();
         await UniTask.Delay(75);
         inAnim = false;
+        // The panel may have been destroyed during the close.
+        if (this == null) return;
         gameObject.SetActive(false);
     }
 
     public void OnDestroy()
     {
-        DOTween.Kill(gameObject);
+        DOTween.Kill(GetComponent<RectTransform>().GetChild(0));
     }
 }

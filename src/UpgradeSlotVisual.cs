@@ -108,9 +108,9 @@ public class UpgradeSlotVisual : MonoBehaviour
 
     public async UniTask PunchSize(float power = -0.3f)
     {
-        // The old tween is killed before a new punch starts, so rapid clicks do not stack scale
+        // The old tween is completed before a new punch starts, so rapid clicks do not stack scale
         // offsets.
-        myTween.Kill();
+        myTween.Kill(true);
         myTween = transform.DOPunchScale(Vector3.one * power, 0.2f, 10);
         await myTween.AsyncWaitForCompletion().AsUniTask();
     }

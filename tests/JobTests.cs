@@ -13,6 +13,8 @@ public class JobTests : GameTest
     public void Start_CreatesTheServicesOpensTheGardenAndTheLanguagePanel()
     {
         Assert.Equal(10, G.Services.Count);
+        Assert.Equal(1, Count<GameAnalyticsObj>());
+        Assert.Contains("GameAnalytics: initialized", Logs);
         Assert.Contains("Creating new game", Logs);
         Assert.Equal(RealGameState.inGarden, G.GameState.RealGameState);
         Assert.Same(CMS.GetConfig<ConfigCursorSprites>().justPoint, Cursor.texture);
@@ -48,8 +50,9 @@ public class JobTests : GameTest
         Assert.Contains(Logs, l => l.StartsWith("Game loaded"));
         Assert.Equal((50, 3, 4f), (G.GameState.resState.Juice, G.GameState.metaData.Meat, G.Stats.ClickDamage));
 
+        G.Stats.levelIncremental = 2;
         G.GameDataService.ResetToDefault();
-        Assert.Equal((0, 0, 1f), (G.GameState.resState.Juice, G.GameState.metaData.Meat, G.Stats.ClickDamage));
+        Assert.Equal((0, 0, 1f, 1.15f), (G.GameState.resState.Juice, G.GameState.metaData.Meat, G.Stats.ClickDamage, G.Stats.levelIncremental));
     }
 
     [Fact]
@@ -126,6 +129,8 @@ public class JobTests : GameTest
     [Fact]
     public void Plinko_PileDropsBallsAndAHolePaysJuice()
     {
+        G.Main.Plinko.gameObject.SetActive(false);
+        G.Main.Plinko.gameObject.SetActive(true);
         G.Main.Plinko.Inventory.AddPlant(CMS.Get<CMSEntity>(nameof(PlantCarrot)).Get<TagPlinkoBall>().prefab);
         Run("wait 1.1");
         Assert.Contains("carrotBall(Clone) (-10.0, -3.0) carrot_ball", Show());
@@ -191,6 +196,7 @@ public class JobTests : GameTest
         Assert.Equal(10000 - 4 * 40 - 4 * 100, G.GameState.resState.Juice);
         Assert.Contains("MeatCounter (-13.2, -9.0) 1", Show());
 
+        Run("click PrestigeButton");
         Run("click PrestigeButton");
         Assert.Equal(1, G.GameState.metaData.Meat);
         Run("wait 3");

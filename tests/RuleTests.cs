@@ -126,6 +126,8 @@ public class RuleTests : GameTest
         Logs.Clear();
         Host.Boot();
         Assert.Contains("Creating new game", Logs);
+        Assert.Contains(Logs, l => l.StartsWith("System.Text.Json.JsonException"));
+        Assert.Equal("{broken", PlayerPrefs.GetString("game_save_broken"));
         Assert.Equal(0, G.GameState.resState.Juice);
     }
 

@@ -4,9 +4,18 @@ using UnityEngine;
 
 namespace GameAnalyticsSDK
 {
-    public static class GameAnalytics
+    /// <summary>The SDK's scene component; Initialize needs one in the scene.</summary>
+    public class GameAnalytics : MonoBehaviour
     {
-        public static void Initialize() => Debug.Log("GameAnalytics: initialized");
+        public static void Initialize()
+        {
+            if (FindObjectOfType<GameAnalytics>() == null)
+            {
+                Debug.LogError("GameAnalytics: no GameAnalytics object in the scene");
+                return;
+            }
+            Debug.Log("GameAnalytics: initialized");
+        }
 
         public static void NewDesignEvent(string eventName) => Debug.Log("GameAnalytics: design event " + eventName);
 

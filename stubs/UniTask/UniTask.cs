@@ -42,7 +42,7 @@ namespace Cysharp.Threading.Tasks
 
         public static UniTask Yield(CancellationToken cancellationToken) => UniTaskLoop.Add(float.MinValue, cancellationToken);
 
-        public static UniTask Yield(PlayerLoopTiming timing, CancellationToken cancellationToken) => Yield(cancellationToken);
+        public static UniTask Yield(PlayerLoopTiming timing) => Yield(CancellationToken.None);
     }
 
     [AsyncMethodBuilder(typeof(UniTaskVoidMethodBuilder))]
