@@ -62,7 +62,7 @@ public class Carrot : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler,
         if (State == PlantState.Ready)
         {
             if (G.GameState.artefactsData.plusJuicePerClick != 0)
-                G.GameState.AddResource(ResourceType.Juice, (int)G.GameState.artefactsData.plusJuicePerClick);
+                G.GameState.AddResource(ResourceType.Juice, G.GameState.artefactsData.plusJuicePerClick);
 
             G.Main.Garden.TryRandomJumpClick(this.gridPos, !realClick);
             Damage();

@@ -23,7 +23,7 @@ public class CarrotVisual : MonoBehaviour
         Visual.material.SetColor("_HitEffectColor", WaterHitColor);
 
         // The plant starts at zero scale and bounces in.
-        Visual.transform.localScale = Vector3.one * 0;
+        Visual.transform.localScale = Vector3.zero;
         MyTweens.DOSScaleSaveBounce(Visual.transform, Vector3.one, 0.5f).Forget();
     }
 

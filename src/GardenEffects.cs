@@ -17,12 +17,12 @@ public class MinusTimeBetweenGardenPlant : IEffect
     public string GetCurrentValue()
     {
         // Ticks are shown as seconds: 30 ticks at 10 per second shows 3.0.
-        return $"{(float)G.Stats.TimeBetweenSpawnInTicks / (float)G.Ticker.ticksInSecond:N1}" +  new LocString("s", "с").ToString();
+        return $"{G.Stats.TimeBetweenSpawnInTicks / G.Ticker.ticksInSecond:N1}" +  new LocString("s", "с").ToString();
     }
 
     public string GetResultValue()
     {
-        return $"{(float)(G.Stats.TimeBetweenSpawnInTicks - Count) / (float)G.Ticker.ticksInSecond:N1}" +  new LocString("s", "с").ToString();
+        return $"{(G.Stats.TimeBetweenSpawnInTicks - Count) / G.Ticker.ticksInSecond:N1}" +  new LocString("s", "с").ToString();
     }
 }
 
@@ -61,12 +61,12 @@ public class MinusPlantTime : IEffect
     
     public string GetCurrentValue()
     {
-        return $"{(float)G.Stats.MinusGrowTimeInTicks / (float)G.Ticker.ticksInSecond:N1}"+  new LocString("s", "с").ToString();
+        return $"{(float)G.Stats.MinusGrowTimeInTicks / G.Ticker.ticksInSecond:N1}"+  new LocString("s", "с").ToString();
     }
 
     public string GetResultValue()
     {
-        return $"{(float)(G.Stats.MinusGrowTimeInTicks + Count)/ (float)G.Ticker.ticksInSecond:N1}"+  new LocString("s", "с").ToString();
+        return $"{(float)(G.Stats.MinusGrowTimeInTicks + Count)/ G.Ticker.ticksInSecond:N1}"+  new LocString("s", "с").ToString();
     }
 }
 [Serializable]

@@ -23,7 +23,7 @@ public class GenericButton : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
 
     public void OnPointerExit(PointerEventData eventData)
     {
-        GetComponent<RectTransform>().GetChild(0).DOScale(Vector3.one * 1f, 0.3f);
+        GetComponent<RectTransform>().GetChild(0).DOScale(Vector3.one, 0.3f);
     }
 
     public void OnPointerClick(PointerEventData eventData)

@@ -77,7 +77,7 @@ public class PlinkoInventory
         
         for (int i = 0; i < delta; i++)
         {
-            if (_plantsToSpawnToInventory.TryPeek(out var g))
+            if (_plantsToSpawnToInventory.TryPeek(out _))
             {
                 var plant = _plantsToSpawnToInventory.Dequeue();
                 CreatePlantInInventory(plant, i);

@@ -32,11 +32,7 @@ public class UIPanelScaler : MonoBehaviour
     public async void CloseAnim()
     {
         inAnim = true;
-        Sequence s = DOTween.Sequence();
-        
-        
-        var try1 = GetComponent<RectTransform>().GetChild(0).DOScale(Vector3.one * 0, 0.5f).SetEase(Ease.InBack, .7f);
-        await try1.AsyncWaitForCompletion();
+        await GetComponent<RectTransform>().GetChild(0).DOScale(Vector3.zero, 0.5f).SetEase(Ease.InBack, .7f).AsyncWaitForCompletion();
         await UniTask.Delay(75);
         inAnim = false;
         // The panel may have been destroyed during the close.

@@ -127,7 +127,7 @@ public class UpgradeSlotVisual : MonoBehaviour
     
     public async UniTask SizeOut()
     {
-        myTween = transform.DOScale(Vector3.one * 1f, 0.2f).SetEase(Ease.OutBack);
+        myTween = transform.DOScale(Vector3.one, 0.2f).SetEase(Ease.OutBack);
         await myTween.AsyncWaitForCompletion().AsUniTask();
     }
 }
