@@ -16,7 +16,7 @@ using Object = UnityEngine.Object;
 public static class Host
 {
     public static bool RealTime;
-    const float Step = 1f / 60f;
+    public const float Step = 1f / 60f;
 
     public static void Boot()
     {
@@ -43,12 +43,12 @@ public static class Host
     /// </summary>
     public static string Run(string line)
     {
-        var a = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        if (a.Length == 0) return "";
+        var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return "";
         string result;
         try
         {
-            result = Do(a);
+            result = Do(words);
         }
         catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
         {
@@ -58,29 +58,29 @@ public static class Host
         return result;
     }
 
-    static string Do(string[] a)
+    static string Do(string[] words)
     {
-        float F(int i) => float.Parse(a[i], CultureInfo.InvariantCulture);
-        var missing = a[0] is "click" or "enter" or "exit" or "touch" or "slide"
-            ? a.Skip(1).Take(a[0] == "touch" ? 2 : 1).FirstOrDefault(h => Find(h) == null) : null;
+        float Number(int i) => float.Parse(words[i], CultureInfo.InvariantCulture);
+        var missing = words[0] is "click" or "enter" or "exit" or "touch" or "slide"
+            ? words.Skip(1).Take(words[0] == "touch" ? 2 : 1).FirstOrDefault(h => Find(h) == null) : null;
         if (missing != null) return "no object " + missing;
-        switch (a[0])
+        switch (words[0])
         {
             case "show":
-                return string.Join("\n", Shown().Select(s => $"{s.handle} ({N(s.go.transform.position.x, 1)}, {N(s.go.transform.position.y, 1)}) {Describe(s.go)}".TrimEnd()));
+                return string.Join("\n", Shown().Select(s => $"{s.handle} ({Fixed(s.go.transform.position.x, 1)}, {Fixed(s.go.transform.position.y, 1)}) {Describe(s.go)}".TrimEnd()));
             case "click" or "enter" or "exit":
-                Engine.Send(Find(a[1]), "OnPointer" + char.ToUpper(a[0][0]) + a[0][1..], new PointerEventData(null));
+                Engine.Send(Find(words[1]), "OnPointer" + char.ToUpper(words[0][0]) + words[0][1..], new PointerEventData(null));
                 return "";
             case "touch":
-                Engine.Touch(Find(a[1]), Find(a[2]));
+                Engine.Touch(Find(words[1]), Find(words[2]));
                 return "";
             case "slide":
-                var slider = Find(a[1]).GetComponent<Slider>();
-                if (slider == null) return "not a slider: " + a[1];
-                slider.value = F(2);
+                var slider = Find(words[1]).GetComponent<Slider>();
+                if (slider == null) return "not a slider: " + words[1];
+                slider.value = Number(2);
                 return "";
             case "drag":
-                Vector3 from = new Vector3(F(1), F(2)), to = new Vector3(F(3), F(4));
+                Vector3 from = new Vector3(Number(1), Number(2)), to = new Vector3(Number(3), Number(4));
                 for (int i = 0; i <= 10; i++)
                 {
                     Engine.SetMouse(from + (to - from) * (i / 10f), true);
@@ -89,16 +89,16 @@ public static class Host
                 Engine.SetMouse(to, false);
                 return "";
             case "scroll":
-                Engine.SetScroll(F(1));
+                Engine.SetScroll(Number(1));
                 return "";
             case "wait":
-                Wait(F(1));
+                Wait(Number(1));
                 return "";
             case "quit":
                 Engine.Quit();
                 return "bye";
         }
-        return "unknown command: " + a[0];
+        return "unknown command: " + words[0];
     }
 
     public static GameObject Find(string handle) => Shown().FirstOrDefault(s => s.handle == handle).go;
@@ -116,20 +116,20 @@ public static class Host
         return list;
     }
 
-    static string N(float f, int digits) => f.ToString("F" + digits, CultureInfo.InvariantCulture);
+    static string Fixed(float f, int digits) => f.ToString("F" + digits, CultureInfo.InvariantCulture);
 
     // What the screen shows of an object: its text, sprite, value, music; null when it shows nothing.
     static string Describe(GameObject go)
     {
-        var scale = go.transform.localScale.x == 1 ? "" : " scale " + N(go.transform.localScale.x, 2);
+        var scale = go.transform.localScale.x == 1 ? "" : " scale " + Fixed(go.transform.localScale.x, 2);
         if (go.GetComponent<TMP_Text>() is TMP_Text text) return text.text?.Replace("\n", " | ") + scale;
         if (go.GetComponent<SpriteRenderer>() is SpriteRenderer sprite) return sprite.sprite?.name + scale;
         if (go.GetComponent<Image>() is Image image && image.sprite != null) return image.sprite.name + scale;
-        if (go.GetComponent<Slider>() is Slider slider) return "value " + N(slider.value, 2);
-        if (go.GetComponent<Camera>() is Camera cam) return "size " + N(cam.orthographicSize, 2);
-        if (go.GetComponent<Light2D>() is Light2D light) return "light " + N(light.intensity, 2);
+        if (go.GetComponent<Slider>() is Slider slider) return "value " + Fixed(slider.value, 2);
+        if (go.GetComponent<Camera>() is Camera cam) return "size " + Fixed(cam.orthographicSize, 2);
+        if (go.GetComponent<Light2D>() is Light2D light) return "light " + Fixed(light.intensity, 2);
         if (go.GetComponent<AudioManager>() != null && go.GetComponentsInChildren<AudioSource>() is { Length: 2 } audio)
-            return $"music {audio[0].clip?.name} {N(audio[0].volume, 2)}, sound {N(audio[1].volume, 2)}";
+            return $"music {audio[0].clip?.name} {Fixed(audio[0].volume, 2)}, sound {Fixed(audio[1].volume, 2)}";
         if (go.GetComponent<Collider2D>() != null || go.GetComponent<IPointerClickHandler>() != null
             || go.GetComponent<IPointerEnterHandler>() != null || go.GetComponent<IPointerExitHandler>() != null)
             return scale;

@@ -28,7 +28,7 @@ public static class Program
         {
             if (!lines.TryTake(out var line))
             {
-                Host.Wait(1f / 60f);
+                Host.Wait(Host.Step);
                 continue;
             }
             var output = Host.Run(line);

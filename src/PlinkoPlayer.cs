@@ -29,15 +29,15 @@ public class PlinkoPlayer
     private async UniTask PlayStackPlant()
     {
         // Read once per pass, so an upgrade bought mid-second takes effect on the next tick.
-        var SPAWN_PER_SECOND = G.GameState.resState.plinkoSpawnRate;
-        for (int i = 0; i < SPAWN_PER_SECOND; i++)
+        var spawnPerSecond = G.GameState.resState.plinkoSpawnRate;
+        for (int i = 0; i < spawnPerSecond; i++)
         {
             var plant = _plinko.Inventory.PeekDownPlant();
             if (plant != null)
                 PeekAndPlayPlant(plant).Forget();
 
             // With a rate of 4, drops come 0.25 s apart. A rate of 0 skips the loop.
-            await UniTask.Delay(TimeSpan.FromSeconds(1f / SPAWN_PER_SECOND));
+            await UniTask.Delay(TimeSpan.FromSeconds(1f / spawnPerSecond));
         }
     }
 

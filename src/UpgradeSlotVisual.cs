@@ -86,24 +86,24 @@ public class UpgradeSlotVisual : MonoBehaviour
     /// </summary>
     public async UniTask SetupLR(Transform target)
     {
-        var _lrObj = Instantiate(CMS.GetConfig<ConfigPrefabsHolder>().lineRenderer, transform.position, Quaternion.identity);
+        var lineObject = Instantiate(CMS.GetConfig<ConfigPrefabsHolder>().lineRenderer, transform.position, Quaternion.identity);
         // The line object is parented beside the slot and put last, so it draws above its sibling
         // slots.
-        _lrObj.transform.SetParent(transform.parent, true);
-        _lrObj.transform.SetAsLastSibling();
+        lineObject.transform.SetParent(transform.parent, true);
+        lineObject.transform.SetAsLastSibling();
 
-        LineRenderer LRenderer = _lrObj.GetComponent<LineRenderer>();
-        LRenderer.transform.position = Vector3.zero;
+        LineRenderer line = lineObject.GetComponent<LineRenderer>();
+        line.transform.position = Vector3.zero;
         
         Vector3 mainPos = this.transform.TransformPoint(Vector3.zero);
         Vector3 endPos = target.TransformPoint(Vector3.zero);
         
-        LRenderer.SetPosition(0, mainPos);
+        line.SetPosition(0, mainPos);
         // Both ends start on this slot, so the tween stretches the line out from here toward the
         // target.
-        LRenderer.SetPosition(1, mainPos);
+        line.SetPosition(1, mainPos);
 
-        await DOTween.To(() => LRenderer.GetPosition(1), x => LRenderer.SetPosition(1, x), endPos, .25f).AsyncWaitForCompletion().AsUniTask();
+        await DOTween.To(() => line.GetPosition(1), x => line.SetPosition(1, x), endPos, .25f).AsyncWaitForCompletion().AsUniTask();
     }
 
     public async UniTask PunchSize(float power = -0.3f)
