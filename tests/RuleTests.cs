@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules that the jobs rest on and that can break silently.
+/// The rules that the gameplay rests on and that can break silently.
 /// </summary>
 public class RuleTests : GameTest
 {

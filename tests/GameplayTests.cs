@@ -5,9 +5,9 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// One test for each job the game sets out to do, driven through the host's commands.
+/// One test for each thing the game does, driven through the host's commands.
 /// </summary>
-public class JobTests : GameTest
+public class GameplayTests : GameTest
 {
     [Fact]
     public void Start_CreatesTheServicesOpensTheGardenAndTheLanguagePanel()
