@@ -1,7 +1,5 @@
 using Febucci.CMS;
 using System;
-using System.ComponentModel.Design.Serialization;
-using System.Security.Cryptography;
 using UnityEngine;
 [Serializable]
 public class GrowEntity : EntityComponentDefinition
